@@ -1,0 +1,57 @@
+using UnityEngine;
+
+[System.Serializable]
+public class Ppos : MonoBehaviour {
+
+	public static bool rev;
+	public AudioClip sound;
+	private int pos;
+
+/// <summary>
+/// Pickups not on the current platform get a random world x from -45 to 44, since the int max is
+/// exclusive. Unparenting makes that x world-space.
+/// </summary>
+public void  Awake (){
+	if(Plats.plat != transform.parent.name){
+		pos = Random.Range(-45,45);
+		
+		Transform trans = transform.parent;
+		transform.parent = null;
+		var int1 = pos;
+		var defc = transform.position;
+		float ga = int1;
+		defc.x = ga;
+		transform.position = defc;
+		transform.parent = trans;
+	}
+	Ppos.rev = false;
+}
+	
+	public void  Update (){
+		if(Ppos.rev == true){
+			Awake();
+		}
+		if(PVs.fin){
+			gameObject.AddComponent(typeof(Rigidbody));
+			rigidbody.AddForce(transform.forward * 10000);
+			
+			Destroy (gameObject , 1);
+		}
+	}
+	
+	public void  OnTriggerEnter ( Collider coll  ){
+		if(coll.tag == "Player" & !PVs.fin){
+			PVs.ps++;
+			
+			//SE
+			audio.PlayOneShot(sound);
+			
+			collect();
+		}
+	}
+
+public void  collect (){
+	renderer.enabled = false;
+	renderer.enabled = true;
+}
+}
