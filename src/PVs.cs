@@ -244,8 +244,8 @@ public class PVs : MonoBehaviour {
 			PVs.fin = true;
 		}
 
-		if(pts >= 7000 & !ObsPos.smile){
-			ObsPos.smile = true;
+		if(pts >= 7000 & !Ppos.smile){
+			Ppos.smile = true;
 		}
 
 

@@ -32,7 +32,7 @@ public class Plats : MonoBehaviour {
 			vectorBs.z = ve;
 			otr.position = vectorBs;
 
-			ObsPos.rev = true;
+			Ppos.rev = true;
 
 			print("plat" + plat);
 			if(plat == "Cube1"){

@@ -4,6 +4,7 @@ using UnityEngine;
 public class Ppos : MonoBehaviour {
 
 	public static bool rev;
+	public static bool smile;
 	public AudioClip sound;
 	private int pos;
 
@@ -23,8 +24,8 @@ public void  Awake (){
 		defc.x = ga;
 		transform.position = defc;
 		transform.parent = trans;
+		Ppos.rev = false;
 	}
-	Ppos.rev = false;
 }
 	
 	public void  Update (){
