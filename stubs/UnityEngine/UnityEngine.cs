@@ -55,17 +55,17 @@ namespace UnityEngine {
 
 	/// <summary>Positions add up along the parents; rotation turns nothing, it only adds to the angles.</summary>
 	public class Transform : Component {
-		private Transform up_;
+		private Transform above;
 		public Vector3 localPosition;
 		public Vector3 eulerAngles;
 
 		public Transform parent {
-			get { return up_; }
-			set { var world = position; up_ = value; position = world; }
+			get { return above; }
+			set { var world = position; above = value; position = world; }
 		}
 		public Vector3 position {
-			get { return up_ == null ? localPosition : up_.position + localPosition; }
-			set { localPosition = up_ == null ? value : value - up_.position; }
+			get { return above == null ? localPosition : above.position + localPosition; }
+			set { localPosition = above == null ? value : value - above.position; }
 		}
 		public Vector3 forward { get { return new Vector3(0, 0, 1); } }
 		public Vector3 up { get { return new Vector3(0, 1, 0); } }
