@@ -22,7 +22,7 @@ namespace UnityEngine {
 		public GameObject (string name){
 			this.name = name;
 			Engine.objects.Add(this);
-			AddComponent<Transform>();
+			AddComponent(typeof(Transform));
 		}
 
 		public Transform transform { get { return GetComponent<Transform>(); } }
@@ -34,8 +34,6 @@ namespace UnityEngine {
 			if(c is MonoBehaviour b) Engine.fresh.Add(b);
 			return c;
 		}
-
-		public T AddComponent<T> () where T : Component { return (T)AddComponent(typeof(T)); }
 
 		public T GetComponent<T> () where T : Component { return components.Find(c => c is T) as T; }
 	}
