@@ -10,7 +10,7 @@ public class Ppos : MonoBehaviour {
 
 /// <summary>
 /// Pickups not on the current platform get a random world x from -45 to 44, since the int max is
-/// exclusive. Unparenting makes that x world-space.
+/// exclusive, and are shown again. Unparenting makes that x world-space.
 /// </summary>
 public void  Awake (){
 	if(Plats.plat != transform.parent.name){
@@ -24,7 +24,7 @@ public void  Awake (){
 		defc.x = ga;
 		transform.position = defc;
 		transform.parent = trans;
-		Ppos.rev = false;
+		renderer.enabled = true;
 	}
 }
 	
@@ -39,9 +39,14 @@ public void  Awake (){
 			Destroy (gameObject , 1);
 		}
 	}
+
+	// Cleared once every pickup's Update has seen it.
+	public void  LateUpdate (){
+		Ppos.rev = false;
+	}
 	
 	public void  OnTriggerEnter ( Collider coll  ){
-		if(coll.tag == "Player" & !PVs.fin){
+		if(coll.tag == "Player" & !PVs.fin & renderer.enabled){
 			PVs.ps++;
 			
 			//SE
@@ -53,6 +58,5 @@ public void  Awake (){
 
 public void  collect (){
 	renderer.enabled = false;
-	renderer.enabled = true;
 }
 }

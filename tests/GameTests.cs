@@ -171,15 +171,21 @@ public class GameTests {
 	}
 
 	[Fact]
-	public void MovesTheOtherPlatformAheadWithItsPickup (){
+	public void MovesTheOtherPlatformAheadWithItsPickups (){
 		Host.Build("pers=odd");
-		Play("frames 1");
+		// A second pickup on Cube1: each pickup of the platform that moves is placed and shown again.
+		var second = new GameObject("Pickup3");
+		second.transform.parent = Find("Cube1").transform;
+		second.AddComponent(typeof(Ppos));
+		second.AddComponent(typeof(Renderer));
+		Play("frames 1", "enter Pickup1");
 		foreach(var (enter, moved, z) in new[] { ("Trigger2", "1", 216), ("Trigger1", "2", 324) }){
-			Find("Pickup" + moved).transform.position = new Vector3(100, 0, 0);
+			var pickups = Engine.objects.Where(o => o.GetComponent<Ppos>() != null && o.transform.parent.name == "Cube" + moved).ToList();
+			foreach(var p in pickups) p.transform.position = new Vector3(100, 0, 0);
 			Play("enter " + enter, "frames 1");
 			Assert.Equal(z, Find("Cube" + moved).transform.position.z);
 			Assert.Equal("Cube" + moved, Plats.mpn);
-			Assert.InRange(Find("Pickup" + moved).transform.position.x, -45, 44);
+			Assert.All(pickups, p => Assert.True(p.transform.position.x is >= -45 and <= 44 && p.GetComponent<Renderer>().enabled));
 		}
 	}
 
@@ -187,8 +193,9 @@ public class GameTests {
 	public void PickupsRaiseTheMultiplierSpinAndLeaveAtTheEnd (){
 		Host.Build("pers=odd");
 		var pickup = Find("Pickup1");
-		Play("frames 2", "enter Pickup1");
+		Play("frames 2", "enter Pickup1", "enter Pickup1");
 		Assert.Equal(2, PVs.ps);
+		Assert.False(pickup.GetComponent<Renderer>().enabled);
 		Assert.Equal(pickup.GetComponent<Ppos>().sound, pickup.GetComponent<AudioSource>().played.Single());
 		Assert.Equal(2, pickup.transform.eulerAngles.z);
 		Play("set pvs 0", "frames 1");

@@ -9,8 +9,8 @@ namespace UnityEngine {
 
 	/// <summary>
 	/// A frame moves the clock one step, calls Awake on new behaviours, then Start, then Update,
-	/// resumes the coroutines whose wait is over, calls OnGUI, then carries out the Destroy calls
-	/// that are due. The start sets click, hold and touch for the next frame.
+	/// resumes the coroutines whose wait is over, calls LateUpdate, then OnGUI, then carries out the
+	/// Destroy calls that are due. The start sets click, hold and touch for the next frame.
 	/// </summary>
 	public static class Engine {
 		public const double step = 1.0 / 60;
@@ -49,6 +49,7 @@ namespace UnityEngine {
 				waiting.Remove(w);
 				if(objects.Contains(w.owner.gameObject)) Resume(w.owner, w.routine);
 			}
+			foreach(var b in Behaviours()) Send(b, "LateUpdate");
 			drawn.Clear();
 			foreach(var b in Behaviours()) Send(b, "OnGUI");
 			click = null;
