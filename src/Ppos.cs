@@ -32,7 +32,7 @@ public void  Awake (){
 		if(Ppos.rev == true){
 			Awake();
 		}
-		if(PVs.fin){
+		if(PVs.fin & rigidbody == null){
 			gameObject.AddComponent(typeof(Rigidbody));
 			rigidbody.AddForce(transform.forward * 10000);
 			
