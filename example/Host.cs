@@ -105,7 +105,7 @@ public static class Host {
 		return field != null;
 	}
 
-	private static GameObject Make (string name, Transform parent, float z, params Type[] parts){
+	public static GameObject Make (string name, Transform parent, float z, params Type[] parts){
 		var made = new GameObject(name);
 		made.transform.parent = parent;
 		made.transform.localPosition = new Vector3(0, 0, z);

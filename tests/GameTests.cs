@@ -174,10 +174,7 @@ public class GameTests {
 	public void MovesTheOtherPlatformAheadWithItsPickups (){
 		Host.Build("pers=odd");
 		// A second pickup on Cube1: each pickup of the platform that moves is placed and shown again.
-		var second = new GameObject("Pickup3");
-		second.transform.parent = Find("Cube1").transform;
-		second.AddComponent(typeof(Ppos));
-		second.AddComponent(typeof(Renderer));
+		Host.Make("Pickup3", Find("Cube1").transform, 0, typeof(Ppos), typeof(Renderer));
 		Play("frames 1", "enter Pickup1");
 		foreach(var (enter, moved, z) in new[] { ("Trigger2", "1", 216), ("Trigger1", "2", 324) }){
 			var pickups = Engine.objects.Where(o => o.GetComponent<Ppos>() != null && o.transform.parent.name == "Cube" + moved).ToList();
@@ -185,7 +182,10 @@ public class GameTests {
 			Play("enter " + enter, "frames 1");
 			Assert.Equal(z, Find("Cube" + moved).transform.position.z);
 			Assert.Equal("Cube" + moved, Plats.mpn);
-			Assert.All(pickups, p => Assert.True(p.transform.position.x is >= -45 and <= 44 && p.GetComponent<Renderer>().enabled));
+			Assert.All(pickups, p => {
+				Assert.InRange(p.transform.position.x, -45, 44);
+				Assert.True(p.GetComponent<Renderer>().enabled);
+			});
 		}
 	}
 
