@@ -79,19 +79,15 @@ public class PVs : MonoBehaviour {
 
 		ptsx = 1000;
 		if(Menu.pers == "odd"){
-			float ntzz = -0.6f;
-			var nbzd = odd.localPosition;
-			float gw = ntzz;
-			nbzd.z = gw;
-			odd.localPosition = nbzd;
+			var oddPos = odd.localPosition;
+			oddPos.z = -0.6f;
+			odd.localPosition = oddPos;
 			Destroy (ulrich.gameObject);
 		}
 		else{
-			float uzgz = -0.3f;
-			var czwc = ulrich.localPosition;
-			float yzka = uzgz;
-			czwc.z = yzka;
-			ulrich.localPosition = czwc;
+			var ulrichPos = ulrich.localPosition;
+			ulrichPos.z = -0.3f;
+			ulrich.localPosition = ulrichPos;
 			Destroy (odd.gameObject);
 		}
 
@@ -99,8 +95,7 @@ public class PVs : MonoBehaviour {
 		// there are none.
 		if(PlayerPrefs.HasKey("ssbc") & Menu.pers == "ulrich" & Menu.bcu){
 			//Nombre Boucliers
-			var wzps = PlayerPrefs.GetInt("ssbc");
-			PVs.bcn = 3 + wzps;
+			PVs.bcn = 3 + PlayerPrefs.GetInt("ssbc");
 		}
 		else{
 			//Nombre Boucliers
@@ -201,11 +196,9 @@ public class PVs : MonoBehaviour {
 		//Curs For : flash
 		if(ft == 1){
 			if(flash.color.a <= 1){
-				var a = flash.color;
-				var az = flash.color.a + 0.35f;
-				var arr = az;
-				a.a = arr;
-				flash.color = a;
+				var color = flash.color;
+				color.a += 0.35f;
+				flash.color = color;
 			}
 			else{
 				PVs.ft = 2;
@@ -213,11 +206,9 @@ public class PVs : MonoBehaviour {
 		}
 		if(ft == 2){
 			if(flash.color.a >= 0){
-				var a = flash.color;
-				var az = flash.color.a - 0.35f;
-				var arr = az;
-				a.a = arr;
-				flash.color = a;
+				var color = flash.color;
+				color.a -= 0.35f;
+				flash.color = color;
 			}
 			else{
 				PVs.ft = 0;
@@ -427,19 +418,15 @@ public IEnumerator dcus () {
 		//X - Z
 		if(Menu.pers == "odd"){//Odd
 			dc.position = odd.position;
-			var ptz = dc.position.y - 5;
-			var elz = dc.position;
-			float gw = ptz;
-			elz.y = gw;
-			dc.position = elz;
+			var lowered = dc.position;
+			lowered.y -= 5;
+			dc.position = lowered;
 		}
 		else{
 			dc.position = ulrich.position;
-			var ptz = dc.position.y - 10;
-			var elz = dc.position;
-			float gw = ptz;
-			elz.y = gw;
-			dc.position = elz;
+			var lowered = dc.position;
+			lowered.y -= 10;
+			dc.position = lowered;
 		}
 
 
@@ -447,17 +434,13 @@ public IEnumerator dcus () {
 		// and -5 for Ulrich.
 		dc.parent = null;
 		
-		var dnz = dc.position.z + 30;
-		var oiz = dc.position;
-		float hj = dnz;
-		oiz.z = hj;
-		dc.position = oiz;
+		var ahead = dc.position;
+		ahead.z += 30;
+		dc.position = ahead;
 		
-		var jpz = dc.position.y + 5;
-		var iaz = dc.position;
-		float ga = jpz;
-		iaz.y = ga;
-		dc.position = iaz;
+		var raised = dc.position;
+		raised.y += 5;
+		dc.position = raised;
 
 		//Add rb
 		dc.rigidbody.isKinematic = false;
