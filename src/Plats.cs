@@ -20,17 +20,13 @@ public class Plats : MonoBehaviour {
 			Plats.plat = transform.parent.name;
 			print("plat");
 
-			float vb = transform.position.z;
-			var vectorAx = otr.position;
-			float vc = vb;
-			vectorAx.z = vc;
-			otr.position = vectorAx;
+			var otrPos = otr.position;
+			otrPos.z = transform.position.z;
+			otr.position = otrPos;
 
-			float vd = otr.position.z + 108;
-			var vectorBs = otr.position;
-			float ve = vd;
-			vectorBs.z = ve;
-			otr.position = vectorBs;
+			otrPos = otr.position;
+			otrPos.z += 108;
+			otr.position = otrPos;
 
 			Ppos.rev = true;
 
