@@ -18,11 +18,9 @@ public void  Awake (){
 		
 		Transform trans = transform.parent;
 		transform.parent = null;
-		var int1 = pos;
-		var defc = transform.position;
-		float ga = int1;
-		defc.x = ga;
-		transform.position = defc;
+		var worldPos = transform.position;
+		worldPos.x = pos;
+		transform.position = worldPos;
 		transform.parent = trans;
 		renderer.enabled = true;
 	}
